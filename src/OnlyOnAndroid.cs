@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour of its own, since Start and Update are empty.
+/// </summary>
+public class OnlyOnAndroid : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
