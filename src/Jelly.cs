@@ -231,7 +231,7 @@ public class Jelly : MonoBehaviour {
 
     void OnMouseDown()
     {
-        if (party.state == Party.State.PLAYING && !falling)
+        if (party.state == Party.State.PENDING_UI && !falling)
         {
             GetComponent<Animator>().SetTrigger("Selected");
             FindObjectOfType<MusicManager>().PlayOuWheep();
@@ -251,12 +251,12 @@ public class Jelly : MonoBehaviour {
     void OnMouseUp()
     {
         // The animator trigger and line reset run in every state. Selection and sorting are undone
-        // only while PLAYING.
+        // only while PENDING_UI.
         GetComponent<Animator>().SetTrigger("Released");
         GetComponent<LineRenderer>().SetPosition(0, Vector2.zero);
         GetComponent<LineRenderer>().SetPosition(1, Vector2.zero);
 
-        if (party.state == Party.State.PLAYING)
+        if (party.state == Party.State.PENDING_UI)
         {
             party.HideShadowPath();
             selected = false;
