@@ -2,13 +2,13 @@
 // MonoBehaviour and Transform, plus Engine, the hooks by which the console player and the tests
 // play the engine's part (scenes and prefabs by name, frames, pointer and key input, a reset).
 // No rendering and no physics: messages (Awake, Start, Update, FixedUpdate, OnMouseDown,
-// OnMouseUp) are found by name, private ones too, and only active objects get them.
+// OnMouseUp) are found by name, private ones too, and only active objects get them. A script's
+// exception is logged to standard error and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -106,6 +106,7 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         internal Component Copy() { return (Component)MemberwiseClone(); }
+        public override string ToString() { return gameObject.name; }
     }
 
     public class Behaviour : Component { }
@@ -339,7 +340,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As in Unity, a script's exception is logged and the frame goes on.
+                Debug.LogError(e.InnerException);
             }
         }
 
