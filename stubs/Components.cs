@@ -15,6 +15,13 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out bool v) && v; }
+
+        internal override Component Copy()
+        {
+            Animator copy = (Animator)base.Copy();
+            copy.parameters = new Dictionary<string, bool>(parameters);
+            return copy;
+        }
     }
 
     public class SpriteRenderer : Component
@@ -176,7 +183,15 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
-        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
+        public Events.UnityEvent onClick { get; private set; } = new Events.UnityEvent();
+
+        /// <summary>Listeners added by scripts are not copied.</summary>
+        internal override Component Copy()
+        {
+            Button copy = (Button)base.Copy();
+            copy.onClick = new Events.UnityEvent();
+            return copy;
+        }
     }
 }
 

@@ -105,7 +105,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        internal Component Copy() { return (Component)MemberwiseClone(); }
+        /// <summary>The copy Instantiate makes; a component with state of its own gives it a fresh one.</summary>
+        internal virtual Component Copy() { return (Component)MemberwiseClone(); }
         public override string ToString() { return gameObject.name; }
     }
 
