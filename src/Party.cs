@@ -223,6 +223,7 @@ public class Party : MonoBehaviour {
             case State.PENDING_UI:
                 // COMPUTING needs lastDropped, which MoveTo sets right before entering it.
                 lastDropped = null;
+                FindObjectOfType<ProgressBar>().SetValue((float)(totalJelly - removedJelly) / totalJelly);
                 break;
             default:
                 break;
@@ -244,6 +245,7 @@ public class Party : MonoBehaviour {
                 removedJelly--;
                 grid[jelly.dx, jelly.dy] = jelly;
             }
+            FindObjectOfType<ProgressBar>().SetValue((float)(totalJelly - removedJelly) / totalJelly);
         }
     }
 

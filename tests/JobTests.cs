@@ -55,4 +55,21 @@ public class JobTests
         Play.Run("drag 2 6 2 5");
         Assert.Equal("........\n...B....\n........\n....B.B.\n........\n........\n........\n........\n", Play.Run("board"));
     }
+
+    [Fact]
+    public void ProgressBarFollowsTheJelliesLeft()
+    {
+        Play.Start();
+        Play.Run("play beginner 1", "wait 0.5");
+        Transform bar = GameObject.Find("ProgressBar/Bar").transform;
+        Assert.Equal(1f, bar.localScale.x);
+
+        Play.Run("drag 2 6 2 5", "wait 0.1");
+        Assert.InRange(bar.localScale.x, 0.6f, 0.95f);
+        Play.Run("wait 1");
+        Assert.Equal(0.5f, bar.localScale.x, 3);
+
+        Play.Run("tap UndoButton", "wait 1");
+        Assert.Equal(1f, bar.localScale.x, 3);
+    }
 }
