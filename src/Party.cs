@@ -241,8 +241,12 @@ public class Party : MonoBehaviour {
             {
                 jelly.gameObject.SetActive(true);
                 jelly.GetComponent<Animator>().SetTrigger("Restart");
+                // A jelly that only thawed kept its cell and was not counted as removed.
+                if (grid[jelly.dx, jelly.dy] != jelly)
+                {
+                    removedJelly--;
+                }
                 jelly.Reverse();
-                removedJelly--;
                 grid[jelly.dx, jelly.dy] = jelly;
             }
             FindObjectOfType<ProgressBar>().SetValue((float)(totalJelly - removedJelly) / totalJelly);
