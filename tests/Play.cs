@@ -14,12 +14,21 @@ static class Play
         return Capture(Player.Start);
     }
 
+    /// <summary>A start past the language and the first launch, back on the start screen.</summary>
+    public static string Home()
+    {
+        Start();
+        UnityEngine.PlayerPrefs.SetString("Language", "English");
+        UnityEngine.PlayerPrefs.SetInt("FirstLaunch", 0);
+        return Run("scene start");
+    }
+
     public static string Run(params string[] commands)
     {
         return Capture(() => Array.ForEach(commands, Player.Do));
     }
 
-    static string Capture(Action action)
+    public static string Capture(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
