@@ -103,10 +103,9 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        protected string className;
         List<string> calls = new List<string>();
 
-        public AndroidJavaObject(string className) { this.className = className; }
+        public AndroidJavaObject(string className) { }
 
         /// <summary>Records the call; an Intent's builder methods return the Intent.</summary>
         public T Call<T>(string method, params object[] args) where T : class

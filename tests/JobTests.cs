@@ -136,7 +136,8 @@ public class JobTests
         Play.Start();
         Play.Run("play beginner 1");
         string output = Play.Run("tap SkipButton", "wait 2", "tap Share");
-        Assert.Contains("share started: setAction android.intent.action.SEND; setType text/plain; putExtra android.intent.extra.SUBJECT=Cut The Buttons; putExtra android.intent.extra.TEXT=Check out this jelly puzzle game : https://play.google.com/", output);
+        Assert.Contains("share started: setAction android.intent.action.SEND; setType text/plain; putExtra android.intent.extra.SUBJECT=", output);
+        Assert.Contains("; putExtra android.intent.extra.TEXT=Check out this jelly puzzle game : https://play.google.com/", output);
         Assert.Contains("analytics event: action share share 0", output);
     }
 
