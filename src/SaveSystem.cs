@@ -32,10 +32,11 @@ public class SaveSystem
         {
             if (status == SavedGameRequestStatus.Success)
             {
+                World[] worlds = Worlds();
                 foreach (string line in Encoding.UTF8.GetString(data).Split('\n'))
                 {
                     string[] pair = line.Split('=');
-                    World world = Worlds().FirstOrDefault(w => w.Key() == pair[0]);
+                    World world = worlds.FirstOrDefault(w => w.Key() == pair[0]);
                     if (world != null)
                     {
                         world.SetBestPassed(int.Parse(pair[1]));
