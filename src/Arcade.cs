@@ -481,10 +481,12 @@ public class Arcade : MonoBehaviour {
 	{
 		Intent.level_id ++;
 		Intent.level = Intent.world.Get(Intent.level_id);
-		// A null from Get means the world has no next level, so the AskForMore screen is shown in
-		// place of loading one.
+		// A null from Get means the world has no next level, so the Intent goes back to the level
+		// just played and the AskForMore screen is shown in place of loading one.
 		if(Intent.level == null)
 		{
+			Intent.level_id --;
+			Intent.level = Intent.world.Get(Intent.level_id);
 			Instantiate (Resources.Load ("AskForMore"), Vector2.zero, Quaternion.identity);
 		}
 		else

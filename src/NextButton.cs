@@ -13,9 +13,12 @@ public class NextButton : MonoBehaviour {
     {
         Intent.level_id++;
         Intent.level = Intent.world.Get(Intent.level_id);
-        // A null level means this world has no further level, so the ask-for-more prefab is shown.
+        // A null level means this world has no further level, so the Intent goes back to the level
+        // just played and the ask-for-more prefab is shown.
         if (Intent.level == null)
         {
+            Intent.level_id--;
+            Intent.level = Intent.world.Get(Intent.level_id);
             Instantiate(askForMore, Vector2.zero, Quaternion.identity);
         }
         else

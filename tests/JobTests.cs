@@ -117,6 +117,11 @@ public class JobTests
         Assert.Equal(2, Intent.level_id);
         Play.Run("play medium 3", "tap Next");
         Assert.NotNull(GameObject.Find("AskForMore(Clone)"));
+        Play.Run("tap Replay", "wait 0.02");
+        Assert.True(Intent.level_id == 3 && Intent.level != null);
+        Arcade.OnNextButtonPressed();
+        Arcade.OnReplayButtonPressed();
+        Assert.True(Intent.level_id == 3 && Intent.level != null);
     }
 
     [Fact]
