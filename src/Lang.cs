@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Security;
 using System.Xml;
 
 /// <summary>
@@ -128,7 +129,7 @@ public class Lang
         string txt = "<languages><translations>\n";
         foreach(DictionaryEntry entry in getHashtable(language))
         {
-            txt += "<string name=\"" + entry.Key + "\">" + entry.Value + "</string>\n";
+            txt += "<string name=\"" + SecurityElement.Escape((string)entry.Key) + "\">" + SecurityElement.Escape((string)entry.Value) + "</string>\n";
         }
         txt += "</translations></languages>";
         return txt;

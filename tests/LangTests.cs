@@ -29,14 +29,14 @@ public class LangTests
         }
         Application.dataPath = copy;
 
-        Lang.set("level", "Étage", "French");
-        Assert.Equal("Étage", Lang.get("level", "French"));
+        Lang.set("level", "Étage & <salle>", "French");
+        Assert.Equal("Étage & <salle>", Lang.get("level", "French"));
         Lang.SaveAll();
         Assert.Equal(File.ReadAllText(copy + "/Resources/French.txt"), Lang.LangToXml("French"));
         IDictionary cache = (IDictionary)typeof(Lang).GetField("hashtables", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         cache.Clear();
 
-        Assert.Equal("Étage", Lang.get("level", "French"));
+        Assert.Equal("Étage & <salle>", Lang.get("level", "French"));
         Assert.Equal("Livello", Lang.get("level", "Italian"));
         cache.Clear();
         Directory.Delete(copy, true);
