@@ -312,7 +312,7 @@ namespace UnityEngine
         internal static void Awake(GameObject go, bool children = true)
         {
             if (!go.activeInHierarchy) return;
-            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Send(mb, "Awake");
+            SendAll(go, "Awake");
             if (children) foreach (Transform t in go.transform.children.ToList()) Awake(t.gameObject);
         }
 
