@@ -237,12 +237,9 @@ public class Jelly : MonoBehaviour {
             FindObjectOfType<MusicManager>().PlayOuWheep();
             party.DrawShadowPath(dx, dy);
             selected = true;
-            {
-                SpriteRenderer _sprite = GetComponent<SpriteRenderer>();
-                // Raised while dragged so the piece draws on top. OnMouseUp lowers it by one, so
-                // the two must stay paired.
-                _sprite.sortingOrder++;
-            }
+            // Raised while dragged so the piece draws on top. OnMouseUp lowers it by one, so the
+            // two must stay paired.
+            GetComponent<SpriteRenderer>().sortingOrder++;
             transform.localScale = Vector2.one * 1.2f;
             selection.SetActive(true);
         }
@@ -260,10 +257,7 @@ public class Jelly : MonoBehaviour {
         {
             party.HideShadowPath();
             selected = false;
-            {
-                SpriteRenderer _sprite = GetComponent<SpriteRenderer>();
-                _sprite.sortingOrder--;
-            }
+            GetComponent<SpriteRenderer>().sortingOrder--;
             transform.localScale = Vector2.one;
             selection.SetActive(false);
 

@@ -86,8 +86,7 @@ public class Lang
         if (!hashtables.ContainsKey(language))
             hashtables.Add(language, LoadHashTable(language));
 
-        Hashtable result = new Hashtable();
-        // TryGetValue overwrites the Hashtable created above.
+        Hashtable result;
         hashtables.TryGetValue(language, out result);
 
         return result;

@@ -16,8 +16,7 @@ public class LangChecker : MonoBehaviour {
         {
             PlayerPrefs.SetInt("FirstLaunch", 0);
             Intent.world = World.getFromEnum(World.Enum.TUTORIAL);
-            Level lvl = Intent.world.Get(1);
-            Intent.level = lvl;
+            Intent.level = Intent.world.Get(1);
             Intent.level_id = 1;
             Intent.rules_before_game = true;
             SceneManager.LoadScene("game");
