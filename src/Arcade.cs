@@ -355,9 +355,9 @@ public class Arcade : MonoBehaviour {
 		// and a straight line can share pieces, which the set merges.
 		if(tmp.Count >= 3)
 		{
-			foreach(Jelly jac_tmp in tmp)
+			foreach(Jelly j in tmp)
 			{
-				l2.Add (jac_tmp);
+				l2.Add (j);
 			}
 		}
 	}
