@@ -11,7 +11,7 @@ public class MobileCamera : MonoBehaviour {
         // gives a scale of 1.333, so width is 0.75 at x 0.125. On a 0.4615 screen it gives height
         // 0.82 at y 0.09.
         float targetaspect = width / height;
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         float scaleheight = windowaspect / targetaspect;
         Camera camera = GetComponent<Camera>();
 
