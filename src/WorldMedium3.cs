@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// The World that contains all levels of the "medium" series
+/// The World that contains all levels of the "medium3" series
 
 internal partial class WorldMedium3 : World {
 
